@@ -475,7 +475,7 @@ namespace ConverterProject
         }
 
         /// <summary>
-        /// The URL is opened through the shell's default handler. If that throws, "iexplorer" is
+        /// The URL is opened through the shell's default handler. If that throws, "iexplore" is
         /// started with the same URL.
         /// </summary>
         private void imgFacebook_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -486,7 +486,7 @@ namespace ConverterProject
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplorer", "http://www.facebook.com/pages/Example-Page/000000000000000"));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "http://www.facebook.com/pages/Example-Page/000000000000000"));
             }
         }
 
@@ -498,7 +498,7 @@ namespace ConverterProject
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplorer", "https://plus.google.com/000000000000000000000"));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "https://plus.google.com/000000000000000000000"));
             }
         }
 
@@ -510,7 +510,7 @@ namespace ConverterProject
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplorer", "https://twitter.com/#!/example_account"));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "https://twitter.com/#!/example_account"));
             }
         }
 
@@ -522,7 +522,7 @@ namespace ConverterProject
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplorer", "http://www.youtube.com/user/ExampleChannel"));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "http://www.youtube.com/user/ExampleChannel"));
             }
         }
 
