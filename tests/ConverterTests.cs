@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading;
-using ConverterProject;
 using ConverterProject.ConverterTools;
 using Xunit;
 
@@ -16,7 +15,7 @@ namespace ConverterProject.Tests
         {
             Directory.CreateDirectory(_folder);
             _clip = Path.Combine(_folder, "clip.avi");
-            Run("ffmpeg", "-nostdin -y -f lavfi -i testsrc=duration=3:size=640x480:rate=25 -f lavfi -i sine=duration=3 -c:v mpeg4 -c:a pcm_s16le \"" + _clip + "\"");
+            Run("ffmpeg", "-nostdin -v error -y -f lavfi -i testsrc=duration=3:size=640x480:rate=25 -f lavfi -i sine=duration=3 -c:v mpeg4 -c:a pcm_s16le \"" + _clip + "\"");
             // Settings stores the chosen folder with a trailing separator.
             new RegistryTools().Write("SaveTo", _folder + Path.DirectorySeparatorChar);
         }
@@ -31,11 +30,8 @@ namespace ConverterProject.Tests
             System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo(program, arguments);
             startInfo.UseShellExecute = false;
             startInfo.RedirectStandardOutput = true;
-            startInfo.RedirectStandardError = true;
             using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(startInfo))
             {
-                process.ErrorDataReceived += (sender, e) => { };
-                process.BeginErrorReadLine();
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 Assert.Equal(0, process.ExitCode);

@@ -1,4 +1,3 @@
-using ConverterProject;
 using Xunit;
 
 namespace ConverterProject.Tests
