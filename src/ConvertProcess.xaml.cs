@@ -107,7 +107,7 @@ namespace ConverterProject
         {
             XmlDocument xDoc = new System.Xml.XmlDocument();
             // If Load rejects the file, it is reread as ISO-8859-1, which maps every byte to a
-            // character, and parsed from the string. If that also fails, xDoc stays empty.
+            // character, and parsed from the string. If that also fails, the current texts stay.
             try
             {
                 xDoc.Load(_reg.GetMyAppData() + "lang/" + language + ".xml");
@@ -117,14 +117,16 @@ namespace ConverterProject
                 try
                 {
                     System.Text.Encoding enc = System.Text.Encoding.GetEncoding("iso-8859-1");
-                    System.IO.StreamReader sr = new System.IO.StreamReader(_reg.GetMyAppData() + "lang/" + language + ".xml",
-                        enc);
-                    string str = sr.ReadToEnd();
-                    xDoc.LoadXml(str);
+                    using (System.IO.StreamReader sr = new System.IO.StreamReader(_reg.GetMyAppData() + "lang/" + language + ".xml",
+                        enc))
+                    {
+                        string str = sr.ReadToEnd();
+                        xDoc.LoadXml(str);
+                    }
                 }
                 catch (Exception)
                 {
-
+                    return;
                 }
             } // codepage
             // Each tag below must be present in the language file, since xNode[0] is null for a
@@ -219,6 +221,7 @@ namespace ConverterProject
                 {
                     btnClose.Content = btnCloseText[0];
                     isDone = true;
+                    converter.Dispose();
                 }
                 if (currentIndex < _workspace.Count)
                 {
@@ -246,13 +249,15 @@ namespace ConverterProject
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Closing mid-queue asks first. No keeps the window open; Yes cancels the running
-            // converter and lets it close. btnClose's Close() also passes through here.
+            // converter, releases it and lets it close. btnClose's Close() also passes through
+            // here.
             if (!isDone)
             {
                 MessageBoxResult res = MessageBox.Show(_errorMessage, btnCloseText[1] + "?", MessageBoxButton.YesNo);
                 if (res == MessageBoxResult.Yes)
                 {
                     converter.Cancel();
+                    converter.Dispose();
                 }
                 else
                     e.Cancel = true;

@@ -39,7 +39,7 @@ namespace ConverterProject
         /// <summary>
         /// Starts the separate updater at every launch. The last argument is the AutoUpdate
         /// registry value in lower case. If reading or converting it throws, "true" is passed
-        /// instead.
+        /// instead. If UpdateApp.exe cannot be started, the window opens without it.
         /// </summary>
         public MainWindow()
         {
@@ -51,7 +51,14 @@ namespace ConverterProject
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start("UpdateApp.exe", "\"Android Video Converter Box\" \"284\" \"1.7.0\" true");
+                try
+                {
+                    System.Diagnostics.Process.Start("UpdateApp.exe", "\"Android Video Converter Box\" \"284\" \"1.7.0\" true");
+                }
+                catch (Exception)
+                {
+                    // Without UpdateApp.exe the program starts with no update check.
+                }
             }
         }
 
@@ -476,7 +483,7 @@ namespace ConverterProject
 
         /// <summary>
         /// The URL is opened through the shell's default handler. If that throws, "iexplore" is
-        /// started with the same URL.
+        /// started with the same URL. If that throws too, nothing opens.
         /// </summary>
         private void imgFacebook_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
@@ -486,7 +493,13 @@ namespace ConverterProject
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "http://www.facebook.com/pages/Example-Page/000000000000000"));
+                try
+                {
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "http://www.facebook.com/pages/Example-Page/000000000000000"));
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -498,7 +511,13 @@ namespace ConverterProject
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "https://plus.google.com/000000000000000000000"));
+                try
+                {
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "https://plus.google.com/000000000000000000000"));
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -510,7 +529,13 @@ namespace ConverterProject
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "https://twitter.com/#!/example_account"));
+                try
+                {
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "https://twitter.com/#!/example_account"));
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -522,7 +547,13 @@ namespace ConverterProject
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "http://www.youtube.com/user/ExampleChannel"));
+                try
+                {
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("iexplore", "http://www.youtube.com/user/ExampleChannel"));
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -777,18 +808,19 @@ namespace ConverterProject
             catch (Exception)
             {
                 // If the normal load throws, the file is read again as ISO-8859-1 text and parsed
-                // from that string. If this also fails, xmlLang is left empty.
+                // from that string. If this also fails, the current texts stay.
                 try
                 {
                     System.Text.Encoding enc = System.Text.Encoding.GetEncoding("iso-8859-1");
-                    StreamReader streamReader = new StreamReader(_reg.GetMyAppData()+"lang/" + language + ".xml", enc);
-                    string data = streamReader.ReadToEnd();
-                    xmlLang.LoadXml(data);
+                    using (StreamReader streamReader = new StreamReader(_reg.GetMyAppData()+"lang/" + language + ".xml", enc))
+                    {
+                        string data = streamReader.ReadToEnd();
+                        xmlLang.LoadXml(data);
+                    }
                 }
                 catch (Exception)
                 {
-
-                    
+                    return;
                 }
             }
             XmlNodeList xmlNodeList = xmlLang.GetElementsByTagName("gbWorkSpace");

@@ -19,10 +19,12 @@ namespace ConverterProject
             try
             {
                 RegistryKey rk = baseRegistryKey;
-                RegistryKey sk1 = rk.CreateSubKey(subKey);
                 // CreateSubKey opens the key or creates it. Names are upper-cased here and in
                 // Read, so callers may pass any case.
-                sk1.SetValue(KeyName.ToUpper(), Value);
+                using (RegistryKey sk1 = rk.CreateSubKey(subKey))
+                {
+                    sk1.SetValue(KeyName.ToUpper(), Value);
+                }
                 return true;
             }
             catch (Exception e)
@@ -50,6 +52,10 @@ namespace ConverterProject
                 {
                     ShowErrorMessage(e, "Reading registry " + KeyName.ToUpper());
                     return null;
+                }
+                finally
+                {
+                    sk1.Close();
                 }
             }
         }

@@ -44,13 +44,16 @@ namespace ConverterProject
                 try
                 {
                     System.Text.Encoding enc = Encoding.GetEncoding("iso-8859-1");
-                    StreamReader sr = new StreamReader(_reg.GetMyAppData() + "lang/" + language + ".xml", enc);
-                    string str = sr.ReadToEnd();
-                    xDoc.LoadXml(str);
+                    using (StreamReader sr = new StreamReader(_reg.GetMyAppData() + "lang/" + language + ".xml", enc))
+                    {
+                        string str = sr.ReadToEnd();
+                        xDoc.LoadXml(str);
+                    }
                 }
                 catch (Exception)
                 {
-
+                    // tbNote keeps its empty text.
+                    return;
                 }
             } // codepage
             XmlNodeList xNode = xDoc.GetElementsByTagName("tbNote");

@@ -90,11 +90,12 @@ namespace ConverterProject
             catch (Exception)
             {
             }
-            // Exact, case-sensitive match against the stored name. Setting SelectedIndex raises
-            // SelectionChanged, which loads the texts. With no match, the XAML texts stay.
+            // The stored name is lower case, so each entry is compared in lower case. Setting
+            // SelectedIndex raises SelectionChanged, which loads the texts. With no match, the
+            // XAML texts stay.
             for (int i = 0; i < cbLanguage.Items.Count; i++)
             {
-                if (cbLanguage.Items.GetItemAt(i).ToString() == _lang)
+                if (cbLanguage.Items.GetItemAt(i).ToString().ToLower() == _lang)
                 {
                     cbLanguage.SelectedIndex = i;
                     break;
@@ -115,13 +116,16 @@ namespace ConverterProject
                 try
                 {
                     System.Text.Encoding enc = System.Text.Encoding.GetEncoding("iso-8859-1");
-                    StreamReader sr = new StreamReader(_reg.GetMyAppData() + "lang/" + language + ".xml", enc);
-                    string str = sr.ReadToEnd();
-                    xDoc.LoadXml(str);
+                    using (StreamReader sr = new StreamReader(_reg.GetMyAppData() + "lang/" + language + ".xml", enc))
+                    {
+                        string str = sr.ReadToEnd();
+                        xDoc.LoadXml(str);
+                    }
                 }
                 catch (Exception)
                 {
-
+                    // The current texts stay.
+                    return;
                 }
             } // codepage
             XmlNodeList xNode = xDoc.GetElementsByTagName("settings");

@@ -21,6 +21,7 @@ namespace ConverterProject.ConverterTools
         private ConversionFormat _format;
         private RegistryTools _reg = new RegistryTools();
         private System.Diagnostics.Process _process;
+        private StreamReader _error;
         private TimeSpan _duration = TimeSpan.Zero;
         private volatile bool _cancelled;
 
@@ -60,6 +61,7 @@ namespace ConverterProject.ConverterTools
             startInfo.CreateNoWindow = true;
             startInfo.RedirectStandardError = true;
             _process = System.Diagnostics.Process.Start(startInfo);
+            _error = _process.StandardError;
 
             System.Threading.Thread reader = new System.Threading.Thread(ReadOutput);
             reader.IsBackground = true;
@@ -68,14 +70,14 @@ namespace ConverterProject.ConverterTools
 
         /// <summary>
         /// Reads what ffmpeg writes until it exits, then raises Finished unless cancelled. ffmpeg
-        /// ends its progress lines with '\r' alone, so both '\r' and '\n' end a line.
+        /// ends its progress lines with '\r' alone, so both '\r' and '\n' end a line. Once
+        /// cancelled, the process is left alone, since the caller may already have disposed it.
         /// </summary>
         private void ReadOutput()
         {
-            StreamReader error = _process.StandardError;
             StringBuilder line = new StringBuilder();
             int c;
-            while ((c = error.Read()) != -1)
+            while ((c = _error.Read()) != -1)
             {
                 if (c == '\r' || c == '\n')
                 {
@@ -94,8 +96,12 @@ namespace ConverterProject.ConverterTools
             {
                 OnLine(line.ToString());
             }
+            if (_cancelled)
+            {
+                return;
+            }
             _process.WaitForExit();
-            if (!_cancelled && Finished != null)
+            if (Finished != null)
             {
                 Finished(this, EventArgs.Empty);
             }
