@@ -441,8 +441,8 @@ namespace ConverterProject
         private void imgsettings_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             string language = string.Empty;
-            Settings settkngs = new Settings();
-            settkngs.ShowDialog();
+            Settings settings = new Settings();
+            settings.ShowDialog();
             try
             {
                 language = _reg.Read("Language").ToString();
