@@ -688,16 +688,14 @@ namespace ConverterProject
         /// </summary>
         private bool IsVideoFile(string filePath)
         {
-            bool videoExtension = false;
             foreach (string extension in _videoExtension)
             {
                 if (string.Equals(extension, System.IO.Path.GetExtension(filePath), StringComparison.OrdinalIgnoreCase))
                 {
-                    videoExtension = true;
-                    return videoExtension;
+                    return true;
                 }
             }
-            return videoExtension;
+            return false;
         }
 
         /// <summary>

@@ -21,7 +21,6 @@ namespace ConverterProject
         }
         private void LoadLanguage()
         {
-            RegistryTools _reg = new RegistryTools();
             string language;
             try
             {
