@@ -32,8 +32,8 @@ namespace ConverterProject
         /// converting and, with "?" appended, is the caption of the cancel prompt.
         /// </summary>
         private string[] btnCloseText = new string[2] { "", "" };
-        private string lbStatus = String.Empty;
-        private string _errorMessage = String.Empty;
+        private string lbConvertText = String.Empty;
+        private string _cancelMessage = String.Empty;
         private string _language = String.Empty;
         private string path = String.Empty;
 
@@ -59,7 +59,7 @@ namespace ConverterProject
         {
             if (!isDone)
             {
-                MessageBoxResult res = MessageBox.Show(_errorMessage, btnCloseText[1] + "?", MessageBoxButton.YesNo);
+                MessageBoxResult res = MessageBox.Show(_cancelMessage, btnCloseText[1] + "?", MessageBoxButton.YesNo);
                 if (res == MessageBoxResult.Yes)
                 {
                     converter.Cancel();
@@ -72,8 +72,8 @@ namespace ConverterProject
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // Order matters: ReadSettings supplies _language, and LoadLanguage fills lbStatus and
-            // btnCloseText, which StartConvert puts on screen.
+            // Order matters: ReadSettings supplies _language, and LoadLanguage fills lbConvertText
+            // and btnCloseText, which StartConvert puts on screen.
             ReadSettings();
             WindowState = System.Windows.WindowState.Normal;
             this.Focus();
@@ -134,13 +134,13 @@ namespace ConverterProject
             XmlNodeList xNode = xDoc.GetElementsByTagName("converterWnd");
             Title = xNode[0].InnerText;
             xNode = xDoc.GetElementsByTagName("lbConvert");
-            lbStatus = xNode[0].InnerText;
+            lbConvertText = xNode[0].InnerText;
             xNode = xDoc.GetElementsByTagName("btnClose1");
             btnCloseText[0] = xNode[0].InnerText;
             xNode = xDoc.GetElementsByTagName("btnClose");
             btnCloseText[1] = xNode[0].InnerText;
             xNode = xDoc.GetElementsByTagName("CancelMessage");
-            _errorMessage = xNode[0].InnerText;
+            _cancelMessage = xNode[0].InnerText;
             xNode = xDoc.GetElementsByTagName("lbFolder");
             lbFolder.Inlines.Clear();
             lbFolder.Inlines.Add(new Run(xNode[0].InnerText));
@@ -197,8 +197,8 @@ namespace ConverterProject
                 // button and converter wiring touch WPF controls.
                 if (this.Dispatcher.CheckAccess())
                 {
-                    // With 3 files and currentIndex 0 this reads "<lbStatus> 1/3".
-                    lbConvert.Content = String.Format("{0} {1}/{2}", lbStatus, currentIndex + 1, _workspace.Count);
+                    // With 3 files and currentIndex 0 this reads "<lbConvertText> 1/3".
+                    lbConvert.Content = String.Format("{0} {1}/{2}", lbConvertText, currentIndex + 1, _workspace.Count);
                     btnClose.Content = btnCloseText[1];
                     converter = conversionFormat.MakeConverter(_workspace.ElementAt(currentIndex));
                     converter.Output += new EventHandler<ProcessOutputArgs>(converter_Output);
@@ -253,7 +253,7 @@ namespace ConverterProject
             // here.
             if (!isDone)
             {
-                MessageBoxResult res = MessageBox.Show(_errorMessage, btnCloseText[1] + "?", MessageBoxButton.YesNo);
+                MessageBoxResult res = MessageBox.Show(_cancelMessage, btnCloseText[1] + "?", MessageBoxButton.YesNo);
                 if (res == MessageBoxResult.Yes)
                 {
                     converter.Cancel();
