@@ -217,16 +217,15 @@ namespace ConverterProject
             {
                 pbProcess.Value = 100;
                 currentIndex++;
+                // The finished converter is released, also before StartConvert replaces it.
+                converter.Dispose();
                 if (currentIndex == _workspace.Count)
                 {
                     btnClose.Content = btnCloseText[0];
                     isDone = true;
-                    converter.Dispose();
                 }
                 if (currentIndex < _workspace.Count)
                 {
-                    // The finished converter is released before StartConvert replaces it.
-                    converter.Dispose();
                     StartConvert();
                 }
             }
